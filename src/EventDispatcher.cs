@@ -1,5 +1,7 @@
 using System;
 
+public delegate void EventHandler(params object[] args);
+
 /// <summary>
 /// Lightweight dispatcher class
 /// </summary>
