@@ -15,10 +15,9 @@ public static class Host
 	{
 		Start();
 		string line;
-		while ((line = Console.ReadLine()) != null && Command(line))
+		while (Command((line = Console.ReadLine()) ?? "quit"))
 		{
 		}
-		Engine.Quit();
 	}
 
 	public static void Start()
@@ -73,6 +72,7 @@ public static class Host
 				}
 				return true;
 			case "quit":
+				Engine.Quit();
 				return false;
 			default:
 				Console.WriteLine("Host: unknown command " + w[0]);
@@ -124,7 +124,7 @@ public static class Host
 	/// <summary>
 	/// The first active object whose name, or path of names ending in it, is name.
 	/// </summary>
-	static GameObject Find(string name)
+	public static GameObject Find(string name)
 	{
 		foreach (GameObject root in Engine.Roots)
 		{

@@ -15,7 +15,7 @@ public static class Scenes
 		GameObject debug = new GameObject("DebugLog");
 		debug.AddComponent<tk2dTextMesh>();
 		debug.AddComponent<Renderer>();
-		debug.AddComponent<DebugLog>().enable = false;
+		debug.AddComponent<DebugLog>();
 		Sprite("Background", null, 0, 0, 10, "menu_bg");
 		GameObject spotlight = Obj("Spotlight", null, -150, 350, 5);
 		Sprite("Light", spotlight.transform, 0, 0, 0, "spotlight");
@@ -132,6 +132,7 @@ public static class Scenes
 		GameObject camera = Obj("Main Camera", null, 0, 0, -10);
 		camera.AddComponent<Camera>();
 		camera.AddComponent<tk2dCamera>();
+		new GameObject("tk2dUIManager").AddComponent<tk2dUIManager>();
 	}
 
 	static GameObject Obj(string name, Transform parent, float x, float y, float z)
