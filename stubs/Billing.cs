@@ -84,7 +84,7 @@ public static class GoogleIAB
 
 public static class IAP
 {
-	public static bool Offline = false;
+	public static bool Offline = Environment.GetEnvironmentVariable("BILLING_OFFLINE") == "1";
 
 	private static HashSet<string> _paid = new HashSet<string>();
 	private static HashSet<string> _owned = new HashSet<string>();

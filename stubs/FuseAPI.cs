@@ -8,7 +8,7 @@ public static class FuseAPI
 	public static event Action<int, int> AdAvailabilityResponse;
 	public static event Action AdWillClose;
 
-	public static bool AdAvailable = false;
+	public static bool AdAvailable = Environment.GetEnvironmentVariable("FUSE_AD") == "1";
 
 	public static void StartSession(string key)
 	{

@@ -10,8 +10,10 @@ public static class NativeSharing
 	public static event Action<string> OnShareFailed;
 	public static event Action<bool, bool, bool> OnSocialInstalled;
 
-	public static string Folder = "share";
-	public static bool Instagram = true, Facebook = true, Twitter = true;
+	static string _apps = Environment.GetEnvironmentVariable("SHARE_APPS") ?? "instagram,facebook,twitter";
+
+	public static string Folder = Environment.GetEnvironmentVariable("SHARE_FOLDER") ?? "share";
+	public static bool Instagram = _apps.Contains("instagram"), Facebook = _apps.Contains("facebook"), Twitter = _apps.Contains("twitter");
 
 	public static void HandShake()
 	{
