@@ -242,27 +242,12 @@ public class tk2dUIManager : MonoBehaviour
 
 	public static tk2dUIManager Instance__NoCreate
 	{
-		get
-		{
-			if (!_instance)
-			{
-				_instance = FindObjectOfType<tk2dUIManager>();
-			}
-			return _instance ? _instance : null;
-		}
+		get { return _instance ? _instance : FindObjectOfType<tk2dUIManager>(); }
 	}
 
 	public Camera GetUICameraForControl(GameObject go)
 	{
 		return Camera.main;
-	}
-
-	private void Awake()
-	{
-		if (!_instance)
-		{
-			_instance = this;
-		}
 	}
 
 	private void Update()
