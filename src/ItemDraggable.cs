@@ -64,7 +64,7 @@ public class ItemDraggable : tk2dUIBaseItemControl
 
 	public void Activate(bool b)
 	{
-		if(b == Active) { return; }
+		if(b == isBtnActive) { return; }
 		
 		Active = b;
 		

@@ -49,6 +49,12 @@ public class GameTests
 		Assert.Equal(new Vector3(0, 60, -0.07f), Worn("dress_red"));
 		Assert.Contains("Particles: Play", output);
 
+		ItemDraggable draggable = Session.Find<ItemDraggable>("Items/dress_red");
+		draggable.Activate(true);
+		draggable.uiItem.UpdateTouch(new tk2dUITouch(TouchPhase.Moved, 0, new Vector2(420, 380), Vector2.zero, 0));
+		Session.Then("wait 30");
+		Assert.Equal(new Vector3(100, -100, -0.07f), Worn("dress_red"));
+
 		output = Session.Then("drag shoes_pink 100 500", "drag Items/dress_red 600 100");
 
 		Assert.False(Session.Shown("Items/shoes_pink"));
