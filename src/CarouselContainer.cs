@@ -241,7 +241,7 @@ public class CarouselContainer : MonoBehaviour
             {
                 // Shifting the target by a full turn makes the lerp go the swipe's way rather than
                 // the short way.
-                _snapAngle -= 360;
+                _snapAngle -= ANG_360;
             }
         }
         else if (delta < 0)
