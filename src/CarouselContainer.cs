@@ -22,7 +22,7 @@ public class CarouselContainer : MonoBehaviour
     private BoxCollider _collider;
     private Transform _camLookAt;
     private Vector3 _euler;
-    private float _tempDelta = 0, _snapAngle = 0, _snapAngle2 = 0, _signal = 0;
+    private float _tempDelta = 0, _snapAngle = 0, _rotationAngle = 0, _swipeDirection = 0;
     private int _snapIndex;
     private float _snapAngleDist = 0;
 
@@ -150,7 +150,7 @@ public class CarouselContainer : MonoBehaviour
     {
         // A touch cancels any pending snap and auto-rotation, so the finger takes over at once.
         _snapAngle = -1;
-        _snapAngle2 = 0;
+        _rotationAngle = 0;
         _autoRotatting = false;
     }
 
@@ -236,7 +236,7 @@ public class CarouselContainer : MonoBehaviour
 
         if (delta > 0)
         {
-            _signal = 1f;
+            _swipeDirection = 1f;
             if (_snapAngle > CurrentAngle)
             {
                 // Shifting the target by a full turn makes the lerp go the swipe's way rather than
@@ -250,14 +250,14 @@ public class CarouselContainer : MonoBehaviour
             {
                 _snapAngle = ANG_360 + _snapAngle;
             }
-            _signal = -1f;
+            _swipeDirection = -1f;
         }
         else
         {
-            _signal = 0;
+            _swipeDirection = 0;
         }
 
-        _snapAngle2 = CurrentAngle;
+        _rotationAngle = CurrentAngle;
         _autoRotatting = true;
     }
 
@@ -278,22 +278,22 @@ public class CarouselContainer : MonoBehaviour
     {
         if (_drag.IsDragging)
         {
-            _snapAngle2 = CurrentAngle - _drag.DeltaX * dragForce * Time.deltaTime;
-            _transform.rotation = Quaternion.Euler(new Vector3(0, _snapAngle2, 0));
+            _rotationAngle = CurrentAngle - _drag.DeltaX * dragForce * Time.deltaTime;
+            _transform.rotation = Quaternion.Euler(new Vector3(0, _rotationAngle, 0));
 
         }
         else if (_autoRotatting)
         {
             // Lerp with a small factor eases toward the target and never reaches it exactly, so
             // the check below ends the motion.
-            _snapAngle2 = Mathf.Lerp(_snapAngle2, _snapAngle, autoswipeForce * Time.deltaTime);
-            _transform.rotation = Quaternion.Euler(new Vector3(0, _snapAngle2, 0));
+            _rotationAngle = Mathf.Lerp(_rotationAngle, _snapAngle, autoswipeForce * Time.deltaTime);
+            _transform.rotation = Quaternion.Euler(new Vector3(0, _rotationAngle, 0));
 
             // Stop once the angle passes the target in the swipe's direction or comes within 0.1
             // degrees, then set the exact angle.
-            if (((_signal > 0) && (_snapAngle2 < _snapAngle)) ||
-                ((_signal < 0) && (_snapAngle2 > _snapAngle)) ||
-                Mathf.Abs(_snapAngle - _snapAngle2) <= 0.1f)
+            if (((_swipeDirection > 0) && (_rotationAngle < _snapAngle)) ||
+                ((_swipeDirection < 0) && (_rotationAngle > _snapAngle)) ||
+                Mathf.Abs(_snapAngle - _rotationAngle) <= 0.1f)
             {
                 _transform.rotation = Quaternion.Euler(new Vector3(0, _snapAngle, 0));
                 _tempDelta = 0;
