@@ -24,19 +24,19 @@ public class ItemsManager : MonoBehaviour
 
 	public void InitWithDollData(DollData dollData)
 	{
-		int num = 0;
+		int slot = 0;
 		foreach (ItemAsset itemAsset in dollData.ItemAssetsList)
 		{
 			ItemButton button = Instantiate(ItemButtonPrefab) as ItemButton;
 			button.name = itemAsset.name;
 			button.transform.parent = ButtonsContainer;
-			button.transform.localPosition = new Vector3(0, -num * ButtonsSpacing, 0);
+			button.transform.localPosition = new Vector3(0, -slot * ButtonsSpacing, 0);
 			button.ItemAsset = itemAsset;
 			button.Sprite.SetSprite(itemAsset.ButtonSpriteCollection.spriteCollection, itemAsset.ButtonSpriteId);
 			button.Unlock(IAPManager.IsProductUnlocked(itemAsset.IAP_ID));
 			button.OnItemButtonClicked += OnItemButtonClicked;
 			button.OnItemButtonPicked += OnItemButtonPicked;
-			num++;
+			slot++;
 
 			if (itemAsset.DefaultItem)
 			{

@@ -92,13 +92,13 @@ public class ShareMenu : MonoBehaviour
 	/// </summary>
 	void PositionButtons()
 	{
-		int num = 0;
+		int slot = 0;
 		foreach (tk2dUIItem button in _buttons)
 		{
 			if (button.gameObject.activeSelf)
 			{
-				button.transform.localPosition = new Vector3(button.transform.localPosition.x, -num * ButtonsSpacing, button.transform.localPosition.z);
-				num++;
+				button.transform.localPosition = new Vector3(button.transform.localPosition.x, -slot * ButtonsSpacing, button.transform.localPosition.z);
+				slot++;
 			}
 		}
 	}
