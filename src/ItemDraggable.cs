@@ -48,9 +48,7 @@ public class ItemDraggable : tk2dUIBaseItemControl
 			Vector2 coordReal = uiItem.Touch.position;
 			Camera cam = tk2dUIManager.Instance.GetUICameraForControl(this.gameObject);
 			
-			Vector3 worldPoint = cam.ScreenToWorldPoint( new Vector3(coordReal.x, coordReal.y, _transform.position.z - cam.transform.position.z));
-			
-			return worldPoint;
+			return cam.ScreenToWorldPoint( new Vector3(coordReal.x, coordReal.y, _transform.position.z - cam.transform.position.z));
 		}
 	}
 	
@@ -193,8 +191,7 @@ public class ItemDraggable : tk2dUIBaseItemControl
 		isBtnActive = true;
 		
 		offset = Vector3.zero;
-		Vector3 v = CalculateNewPos();
-		offset = _transform.position - v;
+		offset = _transform.position - CalculateNewPos();
 		
 		if(OnStartDrag != null) {
 			OnStartDrag(this);
